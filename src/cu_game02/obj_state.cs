@@ -10,7 +10,8 @@ namespace cu_game02{
 		single_board,
 		animal,
 		flyaway,
-		die
+		die,
+		Sense
 	}
 
 }

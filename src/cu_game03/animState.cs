@@ -4,6 +4,7 @@ namespace cu_game03{
 	/// Animation kinds of a board cube in game 03.
 	/// </summary>
 	public enum animState{
+		birth,
 		jump,
 		shake,
 		push
