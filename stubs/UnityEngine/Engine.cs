@@ -79,6 +79,8 @@ namespace UnityEngine
 
         public static GameObject[] Objects() { return objects.ToArray(); }
 
+        public static IEnumerable<KeyValuePair<string, int>> Values(Animator animator) { return animator.values; }
+
         internal static void Print(string line) { Out.WriteLine(line); }
 
         internal static int SceneIndex(string name)
@@ -212,7 +214,7 @@ namespace UnityEngine
                 Remove(o);
             doomed.Clear();
 
-            if (requested >= 0)
+            if (requested >= 0 && !quit)
                 Build(requested);
         }
 
