@@ -26,6 +26,7 @@ public static partial class Host
         Engine.Reset();
         buttons.Clear();
         Engine.AddScene("start", StartScene);
+        Engine.AddScene("menu", MenuScene);
     }
 
     public static void Command(string line)
@@ -60,12 +61,14 @@ public static partial class Host
                 Command("up " + w[1] + " " + w[2]);
                 break;
             case "click":
-                UIButton b = Pressable().FirstOrDefault(x => x.name == w[1]);
-                if (b == null)
-                    Engine.Out.WriteLine("error no button " + w[1]);
-                else
-                    b.onClick();
-                Engine.Frame();
+                Engine.Frame(() =>
+                {
+                    UIButton b = Pressable().FirstOrDefault(x => x.name == w[1]);
+                    if (b == null)
+                        Engine.Out.WriteLine("error no button " + w[1]);
+                    else
+                        b.onClick();
+                });
                 break;
             case "show":
                 Show();
@@ -124,7 +127,7 @@ public static partial class Host
             while (t != null && t.GetComponent<Canvas>() == null)
                 t = t.parent;
             GraphicRaycaster gr = t == null ? null : t.GetComponent<GraphicRaycaster>();
-            if (gr == null || gr.enabled)
+            if (gr != null && gr.enabled)
                 yield return b;
         }
     }
@@ -175,18 +178,19 @@ public static partial class Host
         return sr;
     }
 
-    public static GameObject Canvas(string name, Transform parent = null)
+    public static GameObject Canvas(string name, Transform parent = null, bool raycaster = true)
     {
         GameObject go = Obj(name, parent);
         go.AddComponent<Canvas>();
-        go.AddComponent<GraphicRaycaster>();
+        if (raycaster)
+            go.AddComponent<GraphicRaycaster>();
         return go;
     }
 
     /// <summary>A UI button, as a uGUI Button with its onClick; `click NAME` presses it.</summary>
-    public static Image Button(string name, Transform parent, Action onClick)
+    public static Image Button(string name, Transform parent, Action onClick, string objectName = null)
     {
-        Image im = Img(name, parent, Art("ui/" + name));
+        Image im = Img(objectName ?? name, parent, Art("ui/" + name));
         buttons.Add(new UIButton { name = name, go = im.gameObject, onClick = onClick });
         return im;
     }

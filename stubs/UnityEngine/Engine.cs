@@ -163,7 +163,8 @@ namespace UnityEngine
                 Frame();
         }
 
-        public static void Frame()
+        /// <summary>Runs one frame; ui, if given, runs where the UI's event system would, before Update.</summary>
+        public static void Frame(Action ui = null)
         {
             if (quit)
                 return;
@@ -198,6 +199,8 @@ namespace UnityEngine
                 Send(pressed, "OnMouseUp");
                 pressed = null;
             }
+            if (ui != null)
+                ui();
 
             Physics();
 
