@@ -27,6 +27,11 @@ public static partial class Host
         buttons.Clear();
         Engine.AddScene("start", StartScene);
         Engine.AddScene("menu", MenuScene);
+        Engine.AddScene("llk", LlkScene);
+        Engine.AddScene("pye", PyeScene);
+        Engine.AddScene("ppl", PplScene);
+        Engine.AddScene("bulb", BulbScene);
+        GameAssets();
     }
 
     public static void Command(string line)

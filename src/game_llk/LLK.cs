@@ -342,7 +342,7 @@ namespace game_llk
                     chooseobj[1].SetActive(false);
                 }
                 else
-                    chooseobj[1].transform.position = GetCube(choose[0]).t.position;
+                    chooseobj[1].transform.position = GetCube(choose[1]).t.position;
             }
             for (int i = 0; i < col; i++)
             {
