@@ -1,6 +1,9 @@
 // Helper: starts the example's host on a scene with a fresh PlayerPrefs file and reads what it prints.
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -27,9 +30,10 @@ public abstract class Play : IDisposable
         UnityEngine.Random.seed = 7;
     }
 
-    protected string Start(string scene)
+    protected string Start(string scene, int seed = 7)
     {
         Restart();
+        UnityEngine.Random.seed = seed;
         Engine.LoadScene(scene);
         return Take();
     }
@@ -40,6 +44,42 @@ public abstract class Play : IDisposable
         foreach (string c in commands)
             Host.Command(c);
         return Take();
+    }
+
+    /// <summary>From the title through the chooser into game gameindex, as a player gets there.</summary>
+    protected string FromChooser(int gameindex)
+    {
+        Start("start");
+        Run("wait 1.1", "key Space", "wait 0.2");
+        for (int i = 0; i < gameindex; i++)
+            Run("down 500 568", "move 100 568", "up 100 568", "wait 0.5");
+        return Run("click pic" + gameindex, "tap 320 568", "wait 0.5", "click start");
+    }
+
+    protected class Shown
+    {
+        public string name, sprite;
+        public int x, y;
+        public string Kind { get { return sprite.Split('/')[2]; } }
+        public string At { get { return x + " " + y; } }
+    }
+
+    /// <summary>The sprites that `show` printed for objects whose name starts with name.</summary>
+    protected static List<Shown> Sprites(string output, string name)
+    {
+        return Regex.Matches(output, @"^(\S+) (\S+) world \S+ \S+ screen \((-?\d+), (-?\d+)\)", RegexOptions.Multiline)
+            .Where(m => m.Groups[1].Value.StartsWith(name))
+            .Select(m => new Shown { name = m.Groups[1].Value, sprite = m.Groups[2].Value, x = int.Parse(m.Groups[3].Value), y = int.Parse(m.Groups[4].Value) })
+            .ToList();
+    }
+
+    /// <summary>The score that the six digit images showed last.</summary>
+    protected static int Score(string output)
+    {
+        int score = 0;
+        for (int i = 5; i >= 0; i--)
+            score = score * 10 + int.Parse(Regex.Matches(output, "^score" + i + " digit/(\\d)", RegexOptions.Multiline).Last().Groups[1].Value);
+        return score;
     }
 
     string Take()
