@@ -31,6 +31,11 @@ public static partial class Host
         Engine.AddScene("pye", PyeScene);
         Engine.AddScene("ppl", PplScene);
         Engine.AddScene("bulb", BulbScene);
+        Engine.AddScene("01", Cu01Scene);
+        Engine.AddScene("02", Cu02Scene);
+        Engine.AddScene("03", Cu03Scene);
+        Engine.AddScene("04", Cu04Scene);
+        Engine.AddScene("empty", EmptyScene);
         GameAssets();
     }
 

@@ -100,9 +100,9 @@ namespace UnityEngine
         /// <summary>Builds a scene at once, by build index or name; false when it is not in the build.</summary>
         public static bool LoadScene(string nameOrIndex)
         {
-            int index;
-            if (!int.TryParse(nameOrIndex, out index))
-                index = scenes.FindIndex(s => s.Key == nameOrIndex);
+            int index = scenes.FindIndex(s => s.Key == nameOrIndex);
+            if (index < 0 && !int.TryParse(nameOrIndex, out index))
+                index = -1;
             if (index < 0 || index >= scenes.Count)
             {
                 Print("error scene " + nameOrIndex + " is not in the build");
