@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 public class GameTests : Play
@@ -143,7 +144,7 @@ public class GameTests : Play
 
     static List<string> Lit(string board)
     {
-        return Sprites(board.Replace(" world", " world _ _ screen (0, 0) world"), "tag").Select(c => c.Kind).ToList();
+        return Regex.Matches(board, "^tag\\d Bulb/sprite/(\\d)/", RegexOptions.Multiline).Select(m => m.Groups[1].Value).ToList();
     }
 
     [Fact]

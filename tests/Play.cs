@@ -60,6 +60,7 @@ public abstract class Play : IDisposable
     {
         public string name, sprite;
         public int x, y;
+        public Dictionary<string, int> values;
         public string Kind { get { return sprite.Split('/')[2]; } }
         public string At { get { return x + " " + y; } }
     }
@@ -67,9 +68,10 @@ public abstract class Play : IDisposable
     /// <summary>The sprites that `show` printed for objects whose name starts with name.</summary>
     protected static List<Shown> Sprites(string output, string name)
     {
-        return Regex.Matches(output, @"^(\S+) (\S+) world \S+ \S+ screen \((-?\d+), (-?\d+)\)", RegexOptions.Multiline)
+        return Regex.Matches(output, @"^(\S+) (\S+) world \S+ \S+ screen \((-?\d+), (-?\d+)\)(.*)$", RegexOptions.Multiline)
             .Where(m => m.Groups[1].Value.StartsWith(name))
-            .Select(m => new Shown { name = m.Groups[1].Value, sprite = m.Groups[2].Value, x = int.Parse(m.Groups[3].Value), y = int.Parse(m.Groups[4].Value) })
+            .Select(m => new Shown { name = m.Groups[1].Value, sprite = m.Groups[2].Value, x = int.Parse(m.Groups[3].Value), y = int.Parse(m.Groups[4].Value),
+                values = m.Groups[5].Value.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(v => v.Split('=')).ToDictionary(v => v[0], v => int.Parse(v[1])) })
             .ToList();
     }
 
