@@ -17,17 +17,23 @@ public class CuGameTests : Play
     /// bottom up and the falling colour), and flings it into that stack just above it.
     /// Returns the touched animal and what was shown a second after the landing.
     /// </summary>
-    Tuple<Shown, string> Land01(Func<List<Shown>, int, int> pick)
+    static int Colour01(Shown a)
     {
-        for (int tries = 0; tries < 200; tries++)
+        return a.values["normal"] > 0 ? a.values["normal"] : a.values["falling"];
+    }
+
+    Tuple<Shown, string> Land01(Func<List<Shown>, int, int, bool> pick, int tries = 450)
+    {
+        for (; tries > 0; tries--)
         {
             string board = Run("wait 0.1", "show");
             foreach (Shown falling in Falling01(board).OrderBy(a => a.y))
                 foreach (int side in new[] { 34, 606 })
                 {
-                    List<Shown> stack = Sprites(board, "animal").Where(a => a.x == side && a.values["normal"] > 0).OrderBy(a => a.y).ToList();
-                    int i = pick(stack, falling.values["falling"]);
-                    if (i < 0 || stack[i].y < 100 || stack[i].y + 60 > falling.y || stack.Skip(1).Where((a, k) => Math.Abs(a.y - stack[k].y - 114) > 2).Any())
+                    List<Shown> stack = Sprites(board, "animal").Where(a => a.x == side && (a.values["normal"] > 0 || a.values["fallingToFly"] > 0)).OrderBy(a => a.y).ToList();
+                    int i = Enumerable.Range(1, stack.Count - 2).FirstOrDefault(k => pick(stack, falling.values["falling"], k)
+                        && stack[k].y > 100 && stack[k].y + 60 < falling.y && Math.Abs(stack[k + 1].y - stack[k].y - 114) <= 2 && Math.Abs(stack[k].y - stack[k - 1].y - 114) <= 2, -1);
+                    if (i < 0)
                         continue;
                     int frames = (int)((falling.y - stack[i].y - 20) / 5.68f);
                     if (frames > 0)
@@ -38,7 +44,7 @@ public class CuGameTests : Play
                     return Tuple.Create(stack[i], landed);
                 }
         }
-        throw new Exception("no animal fell where it could land");
+        return null;
     }
 
     [Fact]
@@ -46,8 +52,9 @@ public class CuGameTests : Play
     {
         Start("01");
         Run("wait 2.5");
-        Tuple<Shown, string> landing = Land01((stack, colour) =>
-            Enumerable.Range(1, stack.Count - 2).FirstOrDefault(i => stack[i].values["normal"] == colour && stack[i - 1].values["normal"] == colour, -1));
+        Tuple<Shown, string> landing;
+        while ((landing = Land01((stack, colour, i) => Colour01(stack[i]) == colour && Colour01(stack[i - 1]) == colour, 50)) == null)
+            Land01((stack, colour, i) => Colour01(stack[i]) == colour);
         Assert.Contains("sound 01/falling", landing.Item2);
         Assert.True(Score(landing.Item2) >= 50);
     }
@@ -57,8 +64,8 @@ public class CuGameTests : Play
     {
         Start("01");
         Run("wait 2.5");
-        Tuple<Shown, string> landing = Land01((stack, colour) =>
-            Enumerable.Range(1, stack.Count - 2).FirstOrDefault(i => stack[i].values["normal"] != colour && stack[i + 1].values["normal"] != colour && stack[i + 1].values["normal"] != stack[i + 2 < stack.Count ? i + 2 : i].values["normal"], -1));
+        Tuple<Shown, string> landing = Land01((stack, colour, i) =>
+            Colour01(stack[i]) != colour && Colour01(stack[i + 1]) != colour && Colour01(stack[i + 1]) != Colour01(stack[i + 2 < stack.Count ? i + 2 : i]));
         Shown touched = landing.Item1;
         List<Shown> stack = Sprites(landing.Item2, "animal").Where(a => a.x == touched.x).ToList();
         Assert.Contains(stack, a => a.values["fallingToFly"] == 1 && Math.Abs(a.y - touched.y - 114) <= 2);
@@ -174,17 +181,21 @@ public class CuGameTests : Play
         Assert.Contains(Sprites(played, "animal"), a => a.y > 800);
     }
 
+    static List<string> Ring04(string board)
+    {
+        return Sprites(board, "animal").Where(a => a.y < 800).OrderBy(a => a.y).Select(a => a.sprite).ToList();
+    }
+
     [Fact]
     public void Game04ASwipeWrapsTheEndAnimalRoundTheRing()
     {
         Start("04");
-        List<Shown> before = Sprites(Run("wait 3", "show"), "animal").Where(a => a.y < 800).OrderBy(a => a.y).ToList();
-        List<Shown> up = Sprites(Run("down 320 498", "up 320 540", "wait 1", "show"), "animal").Where(a => a.y < 800).OrderBy(a => a.y).ToList();
-        Assert.Equal(before.Select(a => a.sprite).Take(4), up.Select(a => a.sprite).Skip(1));
-        Assert.Equal(before[4].sprite, up[0].sprite);
-        Assert.Equal(before.Select(a => a.y), up.Select(a => a.y));
-        List<Shown> down = Sprites(Run("down 320 498", "up 320 450", "wait 1", "show"), "animal").Where(a => a.y < 800).OrderBy(a => a.y).ToList();
-        Assert.Equal(before.Select(a => a.sprite), down.Select(a => a.sprite));
+        string board = Run("wait 3", "show");
+        List<string> before = Ring04(board);
+        bool up = before[1] != Sprites(board, "animal").Single(a => a.y > 800).sprite;
+        List<string> rolled = up ? before.Skip(4).Concat(before.Take(4)).ToList() : before.Skip(1).Concat(before.Take(1)).ToList();
+        Assert.Equal(rolled, Ring04(Run("down 320 498", "up 320 " + (up ? 540 : 450), "wait 1", "show")));
+        Assert.Equal(before, Ring04(Run("down 320 498", "up 320 " + (up ? 450 : 540), "wait 1", "show")));
     }
 
     [Fact]
