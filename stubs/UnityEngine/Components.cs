@@ -7,7 +7,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float orthographicSize = 5;
-        public bool orthographic = true;
 
         public static Camera main
         {
@@ -41,7 +40,6 @@ namespace UnityEngine
     {
         /// <summary>Width and height in world units.</summary>
         public Vector2 size = new Vector2(1, 1);
-        public Bounds bounds { get { return new Bounds(Vector3.zero, size); } }
     }
 
     public class Renderer : Component
@@ -75,7 +73,6 @@ namespace UnityEngine
     {
         internal readonly SortedDictionary<string, int> values = new SortedDictionary<string, int>();
         public void SetInteger(string name, int value) { values[name] = value; }
-        public int GetInteger(string name) { int v; return values.TryGetValue(name, out v) ? v : 0; }
     }
 
     public class Rigidbody2D : Component
@@ -127,16 +124,9 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1;
-        public bool loop;
-        public bool isPlaying;
+        public void Play() { Sound(clip); }
 
-        public void Play()
-        {
-            isPlaying = true;
-            Sound(clip);
-        }
-
-        public void Stop() { isPlaying = false; }
+        public void Stop() { }
 
         public void PlayOneShot(AudioClip clip) { Sound(clip); }
         public void PlayOneShot(AudioClip clip, float volumeScale) { Sound(clip); }

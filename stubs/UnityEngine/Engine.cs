@@ -22,7 +22,7 @@ namespace UnityEngine
         static readonly Dictionary<string, MethodInfo> messages = new Dictionary<string, MethodInfo>();
         static HashSet<Tuple<CircleCollider2D, CircleCollider2D>> touching = new HashSet<Tuple<CircleCollider2D, CircleCollider2D>>();
         static GameObject pressed;
-        static int frame, requested = -1, scene = -1;
+        static int frame, requested = -1;
         static bool nextDown, nextUp, nextHeld;
         static Vector3 nextMouse;
         static KeyCode nextKey;
@@ -34,7 +34,6 @@ namespace UnityEngine
         }
 
         public static bool Quitted { get { return quit; } }
-        public static int Scene { get { return scene; } }
 
         /// <summary>Forgets every scene, asset, object and setting, as a new start of the program.</summary>
         public static void Reset()
@@ -47,7 +46,7 @@ namespace UnityEngine
             touching.Clear();
             pressed = null;
             frame = 0;
-            requested = scene = -1;
+            requested = -1;
             quit = nextDown = nextUp = nextHeld = false;
             nextKey = KeyCode.None;
             Input.down = Input.up = Input.held = false;
@@ -83,18 +82,17 @@ namespace UnityEngine
 
         internal static void Print(string line) { Out.WriteLine(line); }
 
-        internal static int SceneIndex(string name)
-        {
-            int i = scenes.FindIndex(s => s.Key == name);
-            return i >= 0 ? i : -1 - Math.Abs(name.GetHashCode() % 1000);
-        }
-
-        internal static void RequestScene(int index)
+        internal static void RequestScene(int index, string label)
         {
             if (index < 0 || index >= scenes.Count)
-                Print("error scene " + (index < 0 ? "by that name" : index.ToString()) + " is not in the build");
+                Print("error scene " + label + " is not in the build");
             else
                 requested = index;
+        }
+
+        internal static void RequestScene(string name)
+        {
+            RequestScene(scenes.FindIndex(s => s.Key == name), name);
         }
 
         /// <summary>Builds a scene at once, by build index or name; false when it is not in the build.</summary>
@@ -125,7 +123,6 @@ namespace UnityEngine
             touching.Clear();
             pressed = null;
             requested = -1;
-            scene = index;
             Print("scene " + index + " " + scenes[index].Key);
             building = true;
             try { scenes[index].Value(); }
@@ -242,13 +239,14 @@ namespace UnityEngine
                 if (c == null || !c.enabled || !go.activeInHierarchy)
                     continue;
                 Vector3 at = go.transform.position;
-                if (new Vector2(p.x - at.x, p.y - at.y).magnitude() <= c.WorldRadius && (best == null || at.z < best.transform.position.z))
+                if (Flat(p, at) <= c.WorldRadius && (best == null || at.z < best.transform.position.z))
                     best = go;
             }
             return best;
         }
 
-        static float magnitude(this Vector2 v) { return Mathf.Sqrt(v.x * v.x + v.y * v.y); }
+        /// <summary>Distance in the x-y plane, as 2D physics measures it.</summary>
+        static float Flat(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, 0).magnitude; }
 
         static void Send(GameObject go, string message, params object[] args)
         {
@@ -286,8 +284,7 @@ namespace UnityEngine
                     CircleCollider2D a = colliders[i], b = colliders[j];
                     if (a.rigidbody2D == null && b.rigidbody2D == null)
                         continue;
-                    Vector3 d = a.transform.position - b.transform.position;
-                    if (new Vector2(d.x, d.y).magnitude() < a.WorldRadius + b.WorldRadius)
+                    if (Flat(a.transform.position, b.transform.position) < a.WorldRadius + b.WorldRadius)
                         now.Add(Tuple.Create(a, b));
                 }
             HashSet<Tuple<CircleCollider2D, CircleCollider2D>> before = touching;

@@ -24,10 +24,8 @@ namespace UnityEngine
     {
         public float x, y, z;
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-        public Vector3(float x, float y) : this(x, y, 0) { }
         public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
         public static Vector3 one { get { return new Vector3(1, 1, 1); } }
-        public static Vector3 up { get { return new Vector3(0, 1, 0); } }
         public float magnitude { get { return Mathf.Sqrt(x * x + y * y + z * z); } }
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
         public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
@@ -40,7 +38,6 @@ namespace UnityEngine
         public override bool Equals(object o) { return o is Vector3 v && this == v; }
         public override int GetHashCode() { return x.GetHashCode() ^ y.GetHashCode() << 2 ^ z.GetHashCode() >> 2; }
         public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
-        public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
 
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
         {
@@ -89,7 +86,6 @@ namespace UnityEngine
     {
         public Vector3 center, size;
         public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
-        public Vector3 extents { get { return size / 2; } }
     }
 
     public struct Keyframe
@@ -119,7 +115,6 @@ namespace UnityEngine
 
     public static class Mathf
     {
-        public const float PI = (float)System.Math.PI;
         public static float Abs(float f) { return System.Math.Abs(f); }
         public static int Abs(int i) { return System.Math.Abs(i); }
         public static float Min(float a, float b) { return a < b ? a : b; }
@@ -148,7 +143,6 @@ namespace UnityEngine
 
         public static int Range(int min, int max) { return max <= min ? min : random.Next(min, max); }
         public static float Range(float min, float max) { return min + (float)random.NextDouble() * (max - min); }
-        public static float value { get { return (float)random.NextDouble(); } }
     }
 
     public enum ForceMode2D { Force, Impulse }

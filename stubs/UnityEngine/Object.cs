@@ -29,7 +29,7 @@ namespace UnityEngine
         }
     }
 
-    public struct Pose
+    internal struct Pose
     {
         public Vector3 position;
         public Quaternion rotation;

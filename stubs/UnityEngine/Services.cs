@@ -36,9 +36,9 @@ namespace UnityEngine
 
     public static class Application
     {
-        public static void LoadLevel(int index) { Engine.RequestScene(index); }
-        public static void LoadLevel(string name) { Engine.RequestScene(Engine.SceneIndex(name)); }
-        public static void LoadLevelAsync(int index) { Engine.RequestScene(index); }
+        public static void LoadLevel(int index) { Engine.RequestScene(index, index.ToString()); }
+        public static void LoadLevel(string name) { Engine.RequestScene(name); }
+        public static void LoadLevelAsync(int index) { LoadLevel(index); }
 
         public static void Quit()
         {

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         public Vector3 localPosition;
         public Vector3 localScale = Vector3.one;
@@ -56,9 +56,6 @@ namespace UnityEngine
             newParent.children.Add(this);
         }
 
-        public int childCount { get { return children.Count; } }
-        public Transform GetChild(int index) { return children[index]; }
-
         public void SetSiblingIndex(int index)
         {
             if (parentTransform == null)
@@ -75,8 +72,6 @@ namespace UnityEngine
                     return child;
             return null;
         }
-
-        public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
         static Vector3 Divide(Vector3 a, Vector3 b)
         {
