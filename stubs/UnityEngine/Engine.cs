@@ -98,9 +98,9 @@ namespace UnityEngine
         /// <summary>Builds a scene at once, by build index or name; false when it is not in the build.</summary>
         public static bool LoadScene(string nameOrIndex)
         {
-            int index = scenes.FindIndex(s => s.Key == nameOrIndex);
-            if (index < 0 && !int.TryParse(nameOrIndex, out index))
-                index = -1;
+            int index = scenes.FindIndex(s => s.Key == nameOrIndex), number;
+            if (index < 0 && int.TryParse(nameOrIndex, out number))
+                index = number;
             if (index < 0 || index >= scenes.Count)
             {
                 Print("error scene " + nameOrIndex + " is not in the build");
