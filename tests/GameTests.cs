@@ -210,6 +210,14 @@ public class GameTests : Play
     }
 
     [Fact]
+    public void ExitFromPauseLeavesTheChooserRunning()
+    {
+        Start("ppl");
+        Run("tap 320 213", "wait 3", "tap 586 1083", "tap 320 461", "wait 0.1");
+        Assert.Contains("pic menu/pic/1 world (0.00, 100.00)", Run("down 500 568", "move 100 568", "up 100 568", "wait 1", "show"));
+    }
+
+    [Fact]
     public void ReplayRestartsTheBoardAndTheScore()
     {
         string board = Board("pye", b => PyeChain(b, false) != null);

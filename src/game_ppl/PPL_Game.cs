@@ -169,6 +169,7 @@ namespace game_ppl
         //退出游戏
         public override void Exit()
         {
+            Time.timeScale = 1;
             Application.LoadLevel(1);
         }
 
