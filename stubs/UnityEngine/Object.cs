@@ -44,8 +44,6 @@ namespace UnityEngine
         internal bool destroyed;
         readonly RectTransform rectTransform;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name)
         {
             this.name = name;
@@ -175,9 +173,7 @@ namespace UnityEngine
         internal bool done;
     }
 
-    public class YieldInstruction { }
-
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
