@@ -9,10 +9,11 @@ using cu_game04;
 
 public static partial class Host
 {
-    /// <summary>A game of 01-04: the common scene, and `continue` and `menu` in the pause UI.</summary>
-    static T CuScene<T>(string name, Action<T> resume, Action<T> menu) where T : Game, new()
+    /// <summary>A game of 01-04: the common scene, `pause` in the play UI, `continue` and `menu` in the pause UI.</summary>
+    static T CuScene<T>(string name, Action<T> pause, Action<T> resume, Action<T> menu) where T : Game, new()
     {
-        T game = GameScene<T>(name, 5);
+        T game = GameScene<T>(name, 5, true);
+        Button("pause", game.playUI.transform, () => pause(game)).transform.localPosition = new Vector3(266, 515, 0);
         Button("continue", game.pauseUI.transform, () => resume(game)).transform.localPosition = new Vector3(0, -150, 0);
         Button("menu", game.pauseUI.transform, () => menu(game)).transform.localPosition = new Vector3(0, -450, 0);
         return game;
@@ -43,7 +44,7 @@ public static partial class Host
 
     static void Cu01Scene()
     {
-        SpriteManager game = CuScene<SpriteManager>("01", g => g.Continue(), g => g.Menu());
+        SpriteManager game = CuScene<SpriteManager>("01", g => g.Pause(), g => g.Continue(), g => g.Menu());
         game.perf_animal = Animal("01", 5, 0.2f, 2.5f);
         game.perf_animal.AddComponent<Rigidbody2D>().gravityScale = 0;
         game.perf_explode = Sprite("explode", "01/explode");
@@ -58,7 +59,7 @@ public static partial class Host
 
     static void Cu02Scene()
     {
-        Game02 game = CuScene<Game02>("02", g => g.Continue(), g => g.Menu());
+        Game02 game = CuScene<Game02>("02", g => g.Pause(), g => g.Continue(), g => g.Menu());
         game.perf_animal = Animal("02", 1, 1, 0.5f);
         game.combeUI = Combo(game.playUI.transform);
         game.ac = new[] { Clip("02/black"), Clip("02/right") };
@@ -66,7 +67,7 @@ public static partial class Host
 
     static void Cu03Scene()
     {
-        Game03 game = CuScene<Game03>("03", g => g.Continue(), g => g.Menu());
+        Game03 game = CuScene<Game03>("03", g => g.Pause(), g => g.Continue(), g => g.Menu());
         game.perf_animal = Animal("03", 1, 1, 0.5f);
         game.perf_explode = Sprite("explode", "03/explode");
         game.ac_right = Enumerable.Range(0, 6).Select(i => Clip("03/right" + i)).ToArray();
@@ -74,7 +75,7 @@ public static partial class Host
 
     static void Cu04Scene()
     {
-        Game04 game = CuScene<Game04>("04", g => g.Continue(), g => g.Menu());
+        Game04 game = CuScene<Game04>("04", g => g.Pause(), g => g.Continue(), g => g.Menu());
         game.perf_animal = Animal("04", 1, 1, 0.5f);
         game.perf_bg_top = Sprite("bg_top", "04/bg_top");
         game.perf_tips_rect = Sprite("tips_rect", "04/tips_rect");

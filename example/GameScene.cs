@@ -6,7 +6,8 @@ using UnityEngine.UI;
 
 public static partial class Host
 {
-    static T GameScene<T>(string name, float size) where T : Game, new()
+    /// <summary>The common game scene; own: the game has its own pause UI (01-04), built by CuScene.</summary>
+    static T GameScene<T>(string name, float size, bool own = false) where T : Game, new()
     {
         float u = size / 16;
         GameObject cam = Obj("Game", null, 0, 0, -10);
@@ -22,14 +23,18 @@ public static partial class Host
         Transform play = game.playUI.transform;
         game.score_num = Enumerable.Range(0, 6).Select(i => Img("score" + i, play, Art("digit/0"), 250 - 40 * i, 520).gameObject).ToArray();
         game.timevalue = Img("timevalue", play, Art("ui/timebar"), 0, 480).gameObject;
-        WorldButton<PauseButton>("PauseButton", play, 7.5f * u, 14.5f * u, u).game = game;
+        if (!own)
+            WorldButton<PauseButton>("PauseButton", play, 7.5f * u, 14.5f * u, u).game = game;
 
         game.pauseUI = Canvas("pauseUI");
         Transform pause = game.pauseUI.transform;
         Img("pausepanel", pause, Art("ui/pausepanel"));
-        WorldButton<UnPauseButton>("UnPauseButton", pause, 0, 3 * u, u).game = game;
-        WorldButton<ExitButton>("ExitButton", pause, 0, -3 * u, u).game = game;
-        Button("replay", pause, game.Replay).transform.localPosition = new Vector3(0, -300, 0);
+        if (!own)
+        {
+            WorldButton<UnPauseButton>("UnPauseButton", pause, 0, 3 * u, u).game = game;
+            WorldButton<ExitButton>("ExitButton", pause, 0, -3 * u, u).game = game;
+            Button("replay", pause, game.Replay).transform.localPosition = new Vector3(0, -300, 0);
+        }
         game.pauseUI.SetActive(false);
 
         game.helpUI = Canvas("helpUI");
@@ -49,7 +54,8 @@ public static partial class Host
         score.m_audio = game.m_audio;
         score.coin_audio = Clip("coin");
         score.menubutton = Obj("menubutton", end);
-        WorldButton<ExitButton>("ExitButton", score.menubutton.transform, 0, -6 * u, u).game = game;
+        // In 01-04 it sits right of where the animals fall (01's: x -0.5, radius 0.9) and left of the stacks.
+        WorldButton<ExitButton>("ExitButton", score.menubutton.transform, own ? 4 * u : 0, -6 * u, u).game = game;
         score.menubutton.SetActive(false);
         game.endUI.SetActive(false);
 

@@ -79,9 +79,8 @@ public class EndScore : MonoBehaviour
         this.coin = coin;
         showscore = 0;
         showcoin = 0;
-        // Makes the count-up take about 50 frames. A score below 50 gives 0, so it never counts
-        // up.
-        addscore = tag / 50;
+        // Makes the count-up take about 50 frames, at least one a frame.
+        addscore = Mathf.Max(1, tag / 50);
         addcoin = 1;
         begin = true;
         string scorestr = this.highest_score.ToString();

@@ -12,10 +12,8 @@ public class SpotSDK : MonoBehaviour {
 		mjo = mjc.GetStatic<AndroidJavaObject>("currentActivity");
 	}
 	
-	/// <summary>
-	/// InitSpot must have run first, or mjo is unset.
-	/// </summary>
 	public static void ShowSpot(){
+		if (mjo == null) InitSpot();
 		mjo.Call("showSpot"); 
 	}
 }

@@ -223,12 +223,35 @@ public class CuGameTests : Play
     [Fact]
     public void PauseInTheLevelGamesContinuesOrGoesToTheirMenu()
     {
+        Start("04");
+        string paused = Run("wait 3", "click pause", "show");
+        Assert.Equal(new[] { "button continue", "button menu" }, paused.Split('\n').Where(l => l.StartsWith("button")));
+        Assert.Contains("endpanel", Run("click continue", "wait 61", "show"));
         Start("03");
         Run("tap 320 213", "wait 3");
         Assert.Contains("button menu", Run("key Escape", "show"));
         Assert.DoesNotContain("button menu", Run("click continue", "show"));
-        Assert.Contains("scene 10 empty", Run("key Escape", "click menu", "wait 0.1"));
-        Start("02");
-        Assert.Contains("scene 1 menu", Run("wait 3", "tap 586 1083", "click menu", "wait 0.1"));
+        Assert.Contains("scene 10 empty", Run("click pause", "click menu", "wait 0.1"));
+    }
+
+    [Fact]
+    public void Game01FlightAtTheTopAndItsTimeUpTouchNoButton()
+    {
+        Start("01");
+        string flown = Run("wait 3.35", "down 263 1074", "move 303 1074", "up 303 1074", "show");
+        Assert.Contains("fallingToFly=1", flown);
+        Assert.DoesNotContain("error", flown + Run("wait 64", "show"));
+    }
+
+    [Fact]
+    public void Game03FromTheLevelSelectEndsWithItsPanelAndTheSpot()
+    {
+        Start("empty");
+        Run("tap 184 523", "wait 0.1");
+        UnityEngine.Random.seed = 7;
+        string end = Run("tap 320 213", "wait 64", "show");
+        Assert.Contains("android showSpot", end);
+        Assert.Contains("endpanel", end);
+        Assert.DoesNotContain("error", end);
     }
 }

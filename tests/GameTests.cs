@@ -183,12 +183,14 @@ public class GameTests : Play
         string[] chain = PyeChain(board, false) ?? PyeChain(board, true);
         Run(chain);
         int score = Score(Run("wait 1", "show"));
-        Assert.True(score > 0);
+        Assert.InRange(score, 1, 49);
         string end = Run("wait 59", "show");
         Assert.Contains("timeup", end);
         end = Run("wait 2", "show");
         Assert.Contains("android showSpot", end);
         Assert.Contains("end0 digit/" + score % 10, end);
+        Assert.Contains("end5 digit/" + score % 10, end);
+        Assert.Contains("end6 digit/" + score / 10, end);
         Assert.Contains("game1=" + score, File.ReadAllText(prefs));
         string menu = Run("tap 320 355", "wait 0.5", "show");
         Assert.Contains("scene 1 menu", menu);

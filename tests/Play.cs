@@ -27,6 +27,7 @@ public abstract class Play : IDisposable
         Engine.PrefsPath = prefs;
         Engine.Out = output;
         StaticData.data = null;
+        SpotSDK.mjo = null;
         UnityEngine.Random.seed = 7;
     }
 
