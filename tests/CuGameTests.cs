@@ -12,16 +12,16 @@ public class CuGameTests : Play
         return Sprites(board, "animal").Where(a => a.x == 263 && a.values["falling"] > 0 && a.values["fallingToFly"] == 0).ToList();
     }
 
-    /// <summary>
-    /// Waits for a falling animal that can reach a stacked one chosen by pick (given the stack
-    /// bottom up and the falling colour), and flings it into that stack just above it.
-    /// Returns the touched animal and what was shown a second after the landing.
-    /// </summary>
     static int Colour01(Shown a)
     {
         return a.values["normal"] > 0 ? a.values["normal"] : a.values["falling"];
     }
 
+    /// <summary>
+    /// Waits for a falling animal that can reach a stacked one chosen by pick (given the stack
+    /// bottom up and the falling colour), and flings it into that stack just above it.
+    /// Returns the touched animal and what was shown a second after the landing.
+    /// </summary>
     Tuple<Shown, string> Land01(Func<List<Shown>, int, int, bool> pick, int tries = 450)
     {
         for (; tries > 0; tries--)
@@ -248,6 +248,7 @@ public class CuGameTests : Play
     {
         Start("empty");
         Run("tap 184 523", "wait 0.1");
+        // 03 has reseeded from the clock; this seed asks for the spot at the end.
         UnityEngine.Random.seed = 7;
         string end = Run("tap 320 213", "wait 64", "show");
         Assert.Contains("android showSpot", end);

@@ -1,5 +1,5 @@
 // Stand-in for Unity: the engine's components. Nothing is drawn or played: what would be seen is
-// listed by Engine.Show, and what would be heard is printed as a `sound CLIP` line.
+// listed by the example's `show`, and what would be heard is printed as a `sound CLIP` line.
 using System.Collections.Generic;
 
 namespace UnityEngine
