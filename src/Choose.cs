@@ -258,6 +258,7 @@ public class Choose : MonoBehaviour {
                 choosing = true;
                 //执行选中动画
                 StartCoroutine("ChooseGame");
+                ResetValue();
             }
             else
             {

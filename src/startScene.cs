@@ -5,7 +5,7 @@ public class startScene : MonoBehaviour {
 	static Dictionary<string, int> av;
 
 	int count;
-	float t;
+	float t = 2;
 
 	// Use this for initialization
 	void Start () {

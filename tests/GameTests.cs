@@ -98,6 +98,17 @@ public class GameTests : Play
         }
     }
 
+    [Fact]
+    public void PyeDragTwoStepsStraightUpOrOntoAnotherThirdTileSelectsThatPath()
+    {
+        Start("pye");
+        string up = Run("wait 3", "down 557 83", "move 557 320", "show", "up 557 320");
+        Assert.DoesNotContain("error", up);
+        Assert.Equal(new[] { "557 83", "557 202", "557 320" }, Sprites(up, "Cube").Where(c => c.sprite.EndsWith("/3")).Select(c => c.At));
+        string bent = Run("down 83 83", "move 202 83", "move 320 83", "move 202 202", "show", "up 202 202");
+        Assert.Equal(new[] { "83 83", "202 83", "202 202" }, Sprites(bent, "Cube").Where(c => c.sprite.EndsWith("/3")).Select(c => c.At));
+    }
+
     static List<Shown> PplGrid(string board)
     {
         return Sprites(board, "PPL_Cube").Where(c => c.y > 100 && c.y < 640 && !c.sprite.EndsWith("/3")).ToList();
@@ -217,6 +228,19 @@ public class GameTests : Play
         Start("ppl");
         Run("tap 320 213", "wait 3", "tap 586 1083", "tap 320 461", "wait 0.1");
         Assert.Contains("pic menu/pic/1 world (0.00, 100.00)", Run("down 500 568", "move 100 568", "up 100 568", "wait 1", "show"));
+    }
+
+    [Fact]
+    public void ReplayAfterTheEndOrMidGameStartsAFreshRound()
+    {
+        Start("bulb");
+        string row = Run("wait 65", "key Escape", "click replay", "tap 320 675", "wait 0.3", "show");
+        Assert.Equal(3, Lit(row).Count);
+        string played = Run(new[] { "wait 1" }.Concat(Lit(row).Select(k => "click bulb" + k)).Concat(new[] { "wait 1", "show" }).ToArray());
+        Assert.Equal(60, Score(played));
+        Start("ppl");
+        string replayed = Run("tap 320 213", "wait 8", "tap 586 1083", "click replay", "tap 320 675", "wait 0.5", "show");
+        Assert.InRange(PplGrid(replayed).Count, 12, 15);
     }
 
     [Fact]

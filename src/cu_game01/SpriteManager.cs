@@ -324,9 +324,10 @@ namespace cu_game01
                     return item;
                 }
             }
-            // An idle combo is reused; otherwise a new one is made, but it is never added to
-            // combe.
-            return (Instantiate(perf_combe, Vector3.zero, Quaternion.identity) as GameObject).GetComponent<combe_01>();
+            // An idle combo is reused; otherwise a new one is made and added to combe.
+            combe_01 c = (Instantiate(perf_combe, Vector3.zero, Quaternion.identity) as GameObject).GetComponent<combe_01>();
+            combe.Add(c);
+            return c;
         }
         /// <summary>
         /// 检查是否颜色相同

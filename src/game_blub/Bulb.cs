@@ -201,6 +201,8 @@ namespace game_blub
         private void RestartGame()
         {
             InitGame();
+            FreshTag();
+            temp = false;
         }
 
         public override void InitData()

@@ -205,6 +205,10 @@ namespace game_ppl
         //重新开始游戏
         private void RestartGame()
         {
+            foreach (PPL_Cube c in cube)
+            {
+                c.Init();
+            }
             InitGame();
         }
 
@@ -364,6 +368,8 @@ namespace game_ppl
                 GameOver();
             }
             choosex = 0;
+            owncube[0].t.position = new Vector3(sprite_width * scale_min * (1f - col) / 2, owncube[0].t.position.y, 0);
+            test.transform.position = new Vector3(owncube[0].t.position.x, test.transform.position.y, 0);
             for (int i = 0; i < 3; i++)
             {
                 owncube[i].Fresh(owncube[i + 1].type,res_sprite[(int)owncube[i+1].type]);

@@ -30,8 +30,11 @@ namespace game_pye
         //设置特效
         public void SetEffect(CubeType changetype)
         {
-            // Only loads the frames; the object stays inactive as set in Awake.
+            // Loads the frames, shows the object and plays them from the first step.
             effect = Resources.LoadAll<Sprite>("PYE/Effect/" + (int)changetype);
+            effectindex = -1;
+            gameObject.SetActive(true);
+            StartCoroutine(EffectAnimal());
         }
 
         IEnumerator EffectAnimal()

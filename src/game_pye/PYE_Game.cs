@@ -301,7 +301,7 @@ namespace game_pye {
 				Vector2 index = ChooseIndex(Camera.main.ScreenToWorldPoint (Input.mousePosition));
 				if(index.x >=0 && index.x < row && index.y >=0 && index.y < col){
 					// With no second tile yet, a drag one step away adds it; two steps away also
-					// fills the middle tile along x first, then the end tile.
+					// fills the middle tile (along x first, along y for a straight drag), then the end tile.
 					if (choose[1] == new Vector2(-1,-1) && index != choose[0]){
 						// Manhattan distance from the first tile in grid steps.
 						int range = (int)(Mathf.Abs(choose[0].x - index.x) + Mathf.Abs(choose[0].y - index.y));
@@ -322,8 +322,8 @@ namespace game_pye {
 						}else if(range == 2){
 							m_audio.PlayOneShot(choose_audio);
 							
-							choose[1].x = choose[0].x + 1*Mathf.Sign(index.x - choose[0].x);
-							choose[1].y = choose[0].y;
+							choose[1].x = index.x == choose[0].x ? index.x : choose[0].x + 1*Mathf.Sign(index.x - choose[0].x);
+							choose[1].y = index.x == choose[0].x ? (choose[0].y + index.y) / 2 : choose[0].y;
 							GetCube(choose[1]).SetChoose();
 							
 							choose[2] = index;
@@ -397,6 +397,7 @@ namespace game_pye {
 							
 							if(choose[2] != index && choose[2] != new Vector2(-1,-1)){
 								GetCube(choose[2]).CanelChoose();
+								choose[2] = new Vector2(-1,-1);
 							}
 							if(choose[2] == new Vector2(-1,-1)){
 								m_audio.PlayOneShot(choose_audio);
