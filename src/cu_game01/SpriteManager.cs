@@ -109,7 +109,6 @@ namespace cu_game01
 
             obj_falling = new List<MyObj>();
             pool = new List<MyObj>();
-            pool = new List<MyObj>();
 
             side_pos = new float[2];
             Vines = new GameObject[2];
@@ -337,13 +336,11 @@ namespace cu_game01
         /// <param name="side"></param>
         public void CheckColor(MyObj fallingObj, MyObj brickObj, int side)
         {
-            Transform temp = fallingObj.t;
-            Transform temp1 = brickObj.t;
             fallingObj.GetComponent<CircleCollider2D>().radius = 2.5f;
             // The lander goes above the touched animal if higher, else takes its slot and pushes
             // it up.
             int index = brickObj.index;
-            if (temp.position.y > temp1.position.y)
+            if (fallingObj.t.position.y > brickObj.t.position.y)
             {
                 index += 1;
             }

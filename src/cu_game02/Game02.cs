@@ -67,7 +67,6 @@ namespace cu_game02
         void Start()
         {
             Objs = new List<MyObj2>();
-            Objs.Clear();
             board_active_count = 0;
 
             vec000 = Camera.main.ScreenToWorldPoint(new Vector3(0, 0, 0));
@@ -162,8 +161,7 @@ namespace cu_game02
         	if (x == 1)
             {
                 Vector3 pos = Camera.main.ScreenToWorldPoint(mousePos);
-                float temp = Mathf.Abs(pos.y - (vec000.y + perf_animal_width*1.7f));
-				if (temp > 0.7f)
+				if (Mathf.Abs(pos.y - (vec000.y + perf_animal_width*1.7f)) > 0.7f)
 				{
 					return;
 				}

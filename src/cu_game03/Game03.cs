@@ -331,9 +331,7 @@ namespace cu_game03 {
 
 				objs_match[i].Clear();
 				objs_selected[i].Clear();
-				for (int j = 0; j < 5; j++) {
-					last_right_count[i] = 0;
-				}
+				last_right_count[i] = 0;
 				CheckColor(i);
 
 				// Clicks are re-enabled after a delay that scales with the number of new animals.

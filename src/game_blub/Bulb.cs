@@ -94,8 +94,7 @@ namespace game_blub
 
             // Even or odd roll picks one of two backgrounds, and the ear object shows only with
             // the first.
-            int temprand = UnityEngine.Random.Range(0, 100);
-            if (temprand % 2 == 0)
+            if (UnityEngine.Random.Range(0, 100) % 2 == 0)
             {
                 catear.SetActive(true);
                 bg.sprite = r_bg[0];

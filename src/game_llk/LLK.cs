@@ -498,7 +498,7 @@ namespace game_llk
                 if (temp.x != p2.x)
                 {
                     // Step direction is set from p1 to p2, so the walk never overshoots.
-                    temp.x += 1 * Mathf.Sign(p2.x - p1.x);
+                    temp.x += Mathf.Sign(p2.x - p1.x);
                     if (temp == p2)
                         return true;
                     else
@@ -529,7 +529,7 @@ namespace game_llk
             {
                 if (temp.y != p2.y)
                 {
-                    temp.y += 1 * Mathf.Sign(p2.y - p1.y);
+                    temp.y += Mathf.Sign(p2.y - p1.y);
                     if (temp == p2)
                         return true;
                     else
@@ -596,8 +596,6 @@ namespace game_llk
         private bool CheckThree(Vector2 p1, Vector2 p2)
         {
             Vector2 ptemp = p1;
-            // Redundant second assignment; it has no effect.
-            ptemp = p1;
             while (true)
             {
                 if (ptemp.x > 0)
@@ -743,7 +741,7 @@ namespace game_llk
             else
             {
                 int min = (int)Mathf.Min(p1.y, p2.y);
-                for (int i = (int)min; i < row; i++)
+                for (int i = min; i < row; i++)
                 {
                     if (cube[(int)p1.x, i].type != CubeType.Null)
                         CubeFall(new Vector2(p1.x, i));
@@ -782,7 +780,7 @@ namespace game_llk
             else
             {
                 int min = (int)Mathf.Min(p1.y, p2.y);
-                if (CheckCombo((int)p1.x, (int)min))
+                if (CheckCombo((int)p1.x, min))
                     Fall(p1, p2);
             }
         }

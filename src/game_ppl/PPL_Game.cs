@@ -64,7 +64,7 @@ namespace game_ppl
                 for (int j = 0; j < row; j++)
                 {
                     cube[i, j] = Instantiate(cube_prefab,
-                        playarea.transform.position + new Vector3(-8.75f + sprite_width * (i + 0.5f), 8.05f - sprite_height * (float)j, 0f),
+                        playarea.transform.position + new Vector3(-8.75f + sprite_width * (i + 0.5f), 8.05f - sprite_height * j, 0f),
                         Quaternion.identity).
                         GetComponent<PPL_Cube>();
                     cube[i, j].transform.parent = playarea.transform;
@@ -111,7 +111,7 @@ namespace game_ppl
                     // sprite sets loaded in Awake.
                     if (cur_typecount < 6)
                     {
-                        cur_typecount = starttypecount + (int)(cur_time / (float)addtypetime);
+                        cur_typecount = starttypecount + (int)(cur_time / addtypetime);
                     }
                     // A round lasts a fixed 60 seconds; the same constant drives the time bar
                     // below.
@@ -121,7 +121,7 @@ namespace game_ppl
                     }
                     // Every refresh resets freshtime to 0, so a new row pushes in roughly every 5
                     // seconds and also after each vertical swipe.
-                    if (freshtime > (float)refreshtime)
+                    if (freshtime > refreshtime)
                     {
                         FreshCube();
                     }

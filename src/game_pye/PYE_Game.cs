@@ -204,9 +204,7 @@ namespace game_pye {
 		private void InitGame(){
 			InitData ();
 
-			PYE_Cube cur;
-			foreach(PYE_Cube item in cube){
-				cur = item;
+			foreach(PYE_Cube cur in cube){
 				// Only the first cur_typecount types are dealt, so early boards use fewer kinds.
 				CubeType type = (CubeType)Random.Range(0,cur_typecount);
 				cur.Fresh(type,res_sprite[(int)type],false);
@@ -322,7 +320,7 @@ namespace game_pye {
 						}else if(range == 2){
 							m_audio.PlayOneShot(choose_audio);
 							
-							choose[1].x = index.x == choose[0].x ? index.x : choose[0].x + 1*Mathf.Sign(index.x - choose[0].x);
+							choose[1].x = index.x == choose[0].x ? index.x : choose[0].x + Mathf.Sign(index.x - choose[0].x);
 							choose[1].y = index.x == choose[0].x ? (choose[0].y + index.y) / 2 : choose[0].y;
 							GetCube(choose[1]).SetChoose();
 							
