@@ -8,7 +8,7 @@ public class Game : MonoBehaviour
 {
     private const int standard_width = 20;//游戏窗体的标准宽度 20
     private const int standard_height = 32;//游戏窗体的标准高度 32
-	private const int timelimit = 60;//总时间的数值
+	protected const int timelimit = 60;//总时间的数值
 	public GameState gamestate;//游戏状态
     public float cur_time; //当前游戏时间
     public int score;//当前游戏分数

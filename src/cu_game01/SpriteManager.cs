@@ -248,7 +248,7 @@ namespace cu_game01
 
 							t = 0;
                         }
-                        if (cur_time >= 60)
+                        if (cur_time >= timelimit)
                         {
                             // One coin per 40 points, by integer division.
                             coin = score / 40;
@@ -263,7 +263,7 @@ namespace cu_game01
             }
             UpdateScoreSprite();
             // Passes the remaining share of the 60 s round, e.g. 45 s played gives 0.25.
-            UpdateTimeValue(1 - cur_time / 60);
+            UpdateTimeValue(1 - cur_time / timelimit);
             if (Input.GetKeyDown(KeyCode.Escape))
             {
                 if (Time.timeScale != 0)

@@ -124,7 +124,7 @@ namespace cu_game02
                             }
                             delta_t = 0;
                         }
-                        if (cur_time >= 60)
+                        if (cur_time >= timelimit)
                         {
                             combeUI.SetNum(0);
                             coin = score / 40;
@@ -138,7 +138,7 @@ namespace cu_game02
                     break;
             }
             UpdateScoreSprite();
-            UpdateTimeValue(1 - cur_time / 60);
+            UpdateTimeValue(1 - cur_time / timelimit);
             if (Input.GetKeyDown(KeyCode.Escape))
             {
                 if (Time.timeScale != 0)

@@ -83,13 +83,13 @@ namespace cu_game03 {
 			vec_screen_to_world = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, Camera.main.pixelHeight, 10));
 			perf_width = perf_animal.renderer.bounds.size.x;
 			pos_x = new float[5];
-			pos_y = new float[7];
+			pos_y = new float[count];
 			for (int i = 0; i < 5; i++) {
 				// Each column starts at a fifth of the screen width, offset by half a sprite so
 				// the sprite centres in its slot.
 				pos_x[i] = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width / 5 * i, 0, 0)).x + perf_width / 2;
 			}
-			for (int i = 0; i < 7; i++) {
+			for (int i = 0; i < count; i++) {
 				// Rows stack upward from the screen bottom at one sprite width apart, plus a small
 				// gap.
 				pos_y[i] = perf_width * i + vec000.y + perf_width / 2 + 0.1f;
@@ -103,7 +103,7 @@ namespace cu_game03 {
 
 		//ゲームをシーンに登場させる
 		public void InitGame() {
-			for (int i = 0; i < 7; i++) {
+			for (int i = 0; i < count; i++) {
 				StartCoroutine(initAnimal(true, i));
 			}
 			
@@ -115,7 +115,7 @@ namespace cu_game03 {
 				case GameState.Play:
 					cur_time += Time.deltaTime;
 					// A round is 60 seconds; the time bar below shows the remaining fraction.
-					if (cur_time >= 60f) {
+					if (cur_time >= timelimit) {
 						Timeup();
 					}
 					break;
@@ -125,7 +125,7 @@ namespace cu_game03 {
 					break;
 			}
 			UpdateScoreSprite();
-			UpdateTimeValue(1 - cur_time / 60);
+			UpdateTimeValue(1 - cur_time / timelimit);
 
 			if (Input.GetKeyDown(KeyCode.Escape)) {
 				if (Time.timeScale != 0) {
@@ -180,7 +180,7 @@ namespace cu_game03 {
 				}
 				for (int i = 0; i < 5; i++) {
 					// Row 0 is skipped because it is the reference colour.
-					for (int j = 1; j < 7; j++) {
+					for (int j = 1; j < count; j++) {
 						//色比較
 						if (objs[i][j].color == objs[i][0].color) {
 							objs_match[i].Add(objs[i][j]);
@@ -199,7 +199,7 @@ namespace cu_game03 {
 			} else {
 				objs_match[index].Clear();
 				match_count[index] = 0;
-				for (int j = 1; j < 7; j++) {
+				for (int j = 1; j < count; j++) {
 					//色比較
 					if (objs[index][j].color == objs[index][0].color) {
 						objs_match[index].Add(objs[index][j]);
@@ -301,7 +301,7 @@ namespace cu_game03 {
 
 				// The column lists are added to objs only once the last row exists, since
 				// CheckColor indexes all seven rows.
-				if (i == 6) {
+				if (i == count - 1) {
 					objs.Add(objs0);
 					objs.Add(objs1);
 					objs.Add(objs2);
@@ -313,8 +313,8 @@ namespace cu_game03 {
 			} else {
 				// Taps in this column are blocked while it refills.
 				can_click[i] = 0;
-				int num_pass = 7 - objs[i].Count;
-				for (int j = 0; j < 7 - num_pass; j++) {
+				int num_pass = count - objs[i].Count;
+				for (int j = 0; j < count - num_pass; j++) {
 					// Survivors keep their colour because 6 means "don't reset", and they are
 					// renumbered downward to fill the gaps.
 					objs[i][j].Init(new Vector3(pos_x[i], pos_y[j], 0), i, j, 6);
@@ -324,7 +324,7 @@ namespace cu_game03 {
 					objs[i].Add(temp);
 					// Colour is set before Init because type 6 leaves it unchanged.
 					temp.color = Random.Range(1, 6);
-					temp.Init(new Vector3(pos_x[i], pos_y[7 - num_pass + j], 0), i, 7 - num_pass + j, 6);
+					temp.Init(new Vector3(pos_x[i], pos_y[count - num_pass + j], 0), i, count - num_pass + j, 6);
 					temp.t.position = new Vector3(temp.tagpoint.x, vec_screen_to_world.y - 0.3f, 0);
 					yield return new WaitForSeconds(0.2f);
 				}

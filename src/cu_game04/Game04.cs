@@ -291,7 +291,7 @@ namespace cu_game04
                     // Time counts up. The bar shows 1 - cur_time/60, so it is empty at 60 s.
                     cur_time += Time.deltaTime;
                     combetime += Time.deltaTime;
-                    if (cur_time >= 60f)
+                    if (cur_time >= timelimit)
                     {//倒计时
                         // Coins are one per 40 points, with the remainder dropped, e.g. 170 points
                         // gives 4 coins.
@@ -309,7 +309,7 @@ namespace cu_game04
 
             }
             UpdateScoreSprite();
-            UpdateTimeValue(1f - cur_time / 60f);
+            UpdateTimeValue(1f - cur_time / timelimit);
             // Escape toggles the pause according to timeScale, not gamestate.
             if (Input.GetKeyDown(KeyCode.Escape))
             {

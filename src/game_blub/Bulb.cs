@@ -122,7 +122,7 @@ namespace game_blub
                 case GameState.Play:
                     cur_time += Time.deltaTime;
                     combetime += Time.deltaTime;
-                    if (cur_time >= 60f)
+                    if (cur_time >= timelimit)
                     {
                         // Coins are a fortieth of the score with integer division, so 380 points
                         // give 9.
@@ -138,7 +138,7 @@ namespace game_blub
             }
             UpdateScoreSprite();
             // Remaining time as a fraction from 1 down to 0 over 60 s.
-            UpdateTimeValue(1f - cur_time / 60f);
+            UpdateTimeValue(1f - cur_time / timelimit);
             //返回键暂停或继续
             if (Input.GetKeyDown(KeyCode.Escape))
             {
@@ -207,7 +207,7 @@ namespace game_blub
         public override void InitData()
         {
             base.InitData();
-            cur_count = 3;
+            cur_count = mincount;
             chooseindex = 0;
         }
 
@@ -369,14 +369,14 @@ namespace game_blub
                 }
                 else
                 {
-                    cur_count = 3;
+                    cur_count = mincount;
                 }
                 FreshTag();
             }
             else
             {
                 chooseindex = 0;
-                cur_count = 3;
+                cur_count = mincount;
                 FreshTag();
             }
             yield return null;

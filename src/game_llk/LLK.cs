@@ -197,7 +197,7 @@ namespace game_llk
                     }
 
                     // Each 40 points gives one coin, using integer division.
-                    if (cur_time >= 60)
+                    if (cur_time >= timelimit)
                     {
                         coin = score / 40;
                         Timeup();
@@ -221,7 +221,7 @@ namespace game_llk
             UpdateScoreSprite();
             // Time bar fraction left: 1 at start and 0 at 60 s; combo bonuses can refill it
             // because cur_time is reduced.
-            UpdateTimeValue(1 - cur_time / 60.0f);
+            UpdateTimeValue(1 - cur_time / timelimit);
             if (Input.GetKeyDown(KeyCode.Escape))
             {
                 // Toggles on timeScale, so the pause state is read back from the time scale.
@@ -630,8 +630,7 @@ namespace game_llk
             ptemp = p1;
             while (true)
             {
-                // 4 and 9 below are the last column and row indices (col-1 and row-1).
-                if (ptemp.x < 4)
+                if (ptemp.x < col - 1)
                 {
                     ptemp.x++;
                     linepos.Add(ptemp);
@@ -689,7 +688,7 @@ namespace game_llk
             ptemp = p1;
             while (true)
             {
-                if (ptemp.y < 9)
+                if (ptemp.y < row - 1)
                 {
                     ptemp.y++;
                     linepos.Add(ptemp);

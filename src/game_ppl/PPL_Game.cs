@@ -115,7 +115,7 @@ namespace game_ppl
                     }
                     // A round lasts a fixed 60 seconds; the same constant drives the time bar
                     // below.
-                    if (cur_time >= 60f)
+                    if (cur_time >= timelimit)
                     {
                         Timeup();
                     }
@@ -134,7 +134,7 @@ namespace game_ppl
                     break;
             }
             UpdateScoreSprite();
-            UpdateTimeValue(1 - cur_time / 60f);
+            UpdateTimeValue(1 - cur_time / timelimit);
 
         }
 
@@ -337,7 +337,7 @@ namespace game_ppl
             // The first empty cell from the top of the chosen column takes the shot block; if the
             // column has no empty cell, destoryx stays -1 and GetCube returns null, so nothing is
             // cleared.
-            for (int i = 0; i < col; i++)
+            for (int i = 0; i < row; i++)
             {
                 if (cube[choosex, i].type == CubeType.Null)
                 {

@@ -129,7 +129,7 @@ namespace game_pye {
 				// 6.
 				cur_typecount = Mathf.Min(starttypecount + (int)(cur_time/addtypetime),6);
 				HandleControl();
-				if(cur_time >= 60){
+				if(cur_time >= timelimit){
 					// Coins are one per 40 points, e.g. 250 points give 6.
 					coin = score / 40;
 					Timeup ();
@@ -139,7 +139,7 @@ namespace game_pye {
 			case GameState.Stop:	break;
 			}
 			UpdateScoreSprite ();
-			UpdateTimeValue (1 - cur_time / 60);
+			UpdateTimeValue (1 - cur_time / timelimit);
 
 			if (Input.GetKeyDown (KeyCode.Escape)) {
 				// Escape toggles pause using timeScale as the paused flag.
@@ -184,7 +184,7 @@ namespace game_pye {
 		public override void InitData(){
 			base.InitData ();
 
-			cur_typecount = 2;
+			cur_typecount = starttypecount;
 			drapping = false;
 			choose[0] = new Vector2(-1,-1);
 			choose[1] = new Vector2(-1,-1);
