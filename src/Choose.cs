@@ -69,7 +69,7 @@ public class Choose : MonoBehaviour {
     //按下的时间（快速滑动）
     private float passtime=0;
     //按下的游戏下标
-    private int choosindex=-1;
+    private int chooseindex=-1;
     private bool bedown=false;
     private bool moving=false;
     private bool choosing=false;
@@ -252,7 +252,7 @@ public class Choose : MonoBehaviour {
             if (Mathf.Abs(Input.mousePosition.x - down_pos.x) < (Screen.width / 20f)) bestate = true;
             // A tap only opens the game if the press started on the same page that is now centred,
             // set through DownInPic.
-            if (bestate && choosindex == data.gameindex && !choosing)
+            if (bestate && chooseindex == data.gameindex && !choosing)
             {
                 //快要选中的状态
                 choosing = true;
@@ -273,7 +273,7 @@ public class Choose : MonoBehaviour {
                 bedown = false;
             }
             //清空数据
-            choosindex = -1;
+            chooseindex = -1;
         }
     }
 
@@ -371,7 +371,7 @@ public class Choose : MonoBehaviour {
     //按下唱片
     public void DownInPic(int index)
     {
-        choosindex = index;
+        chooseindex = index;
     }
 
     private IEnumerator ChooseGame()

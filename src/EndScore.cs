@@ -60,7 +60,7 @@ public class EndScore : MonoBehaviour
             }
         }
 	}
-    public void Show(int tag,int higt,int coin)
+    public void Show(int tag,int high,int coin)
     {
 		// Shows a SpotSDK spot on about 85% of results screens.
 		if (Random.Range (0, 100) < 85) 
@@ -69,13 +69,13 @@ public class EndScore : MonoBehaviour
 		}
         gameObject.SetActive(true);
         // A new best is saved before it is shown.
-        if (tag > higt)
+        if (tag > high)
         {
-            higt = tag;
+            high = tag;
             StaticData.GetData().SetHighscore(tag);
         }
         this.tagscore = tag;
-        this.highest_score = higt;
+        this.highest_score = high;
         this.coin = coin;
         showscore = 0;
         showcoin = 0;

@@ -201,7 +201,7 @@ namespace cu_game01
             isTrigered = true;
         }
 
-        public void destroyy()
+        public void destroy()
         {
             StartCoroutine(des());
         }

@@ -411,7 +411,7 @@ namespace cu_game01
 						{
 							temp[j].rigidbody2D.AddForce(new Vector2((side * 2 - 1) * 100, 0));
 						}
-						temp[j].destroyy();
+						temp[j].destroy();
 					}
 
                     if (time > 0)

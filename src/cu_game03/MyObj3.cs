@@ -42,10 +42,10 @@ namespace cu_game03 {
 			this.indexI = indexI;
 			this.indexJ = indexJ;
 			myAnim.SetInteger("type", color);
-			StartCoroutine(wwait());
+			StartCoroutine(waitBirth());
 		}
 		void Update() {
-			// Movement is held during the birth animation, which wwait ends after 0.5 s.
+			// Movement is held during the birth animation, which waitBirth ends after 0.5 s.
 			if (anim_state == animState.birth) {
 				return;
 			}
@@ -87,7 +87,7 @@ namespace cu_game03 {
 			myAnim.SetInteger("changeColor", color);
 			mainCode.CheckColor(indexI);
 		}
-		private IEnumerator wwait() {
+		private IEnumerator waitBirth() {
 			if (anim_state == animState.birth) {
 				yield return new WaitForSeconds(0.5f);
 				anim_state = animState.shake;

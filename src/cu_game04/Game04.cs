@@ -327,8 +327,8 @@ namespace cu_game04
         /// 改变动物位置，包含一个特效
         /// </summary>
         /// <param name="upOrdown"></param>
-        /// <param name="perentIndex"></param>
-        public void SetPos(int upOrdown, int perentIndex)
+        /// <param name="parentIndex"></param>
+        public void SetPos(int upOrdown, int parentIndex)
         {
             // Blocks swipes while a match animation runs, since NextLevel sets Pause, and after
             // time is up.
@@ -344,62 +344,62 @@ namespace cu_game04
                 {
                     // Moving up shifts every target one width upward. The animal at active_count,
                     // the top one, then wraps below the next animal in the ring.
-                    obj_all[perentIndex][i].tagpoint += new Vector3(0, perf_width, 0);
+                    obj_all[parentIndex][i].tagpoint += new Vector3(0, perf_width, 0);
                 }
-                int xiyige = active_count[perentIndex];
-                if (active_count[perentIndex] == 4)
+                int xiyige = active_count[parentIndex];
+                if (active_count[parentIndex] == 4)
                 {
                     xiyige = 0;
                 }
                 else
                 {
-                    xiyige = active_count[perentIndex] + 1;
+                    xiyige = active_count[parentIndex] + 1;
                 }
                 // The position is snapped as well as the target, so the wrapped animal jumps at
                 // once and does not slide across the column.
-                obj_all[perentIndex][active_count[perentIndex]].t.position = obj_all[perentIndex][xiyige].tagpoint - new Vector3(0, perf_width, 0);
-                obj_all[perentIndex][active_count[perentIndex]].tagpoint = obj_all[perentIndex][xiyige].tagpoint - new Vector3(0, perf_width, 0);
+                obj_all[parentIndex][active_count[parentIndex]].t.position = obj_all[parentIndex][xiyige].tagpoint - new Vector3(0, perf_width, 0);
+                obj_all[parentIndex][active_count[parentIndex]].tagpoint = obj_all[parentIndex][xiyige].tagpoint - new Vector3(0, perf_width, 0);
 
                 // The wrapped animal is now the bottom one, so the index steps back, 0 wrapping to
                 // 4.
-                if (active_count[perentIndex] == 0)
+                if (active_count[parentIndex] == 0)
                 {
-                    active_count[perentIndex] = 4;
+                    active_count[parentIndex] = 4;
                 }
                 else
                 {
-                    active_count[perentIndex]--;
+                    active_count[parentIndex]--;
                 }
             }
             else if (upOrdown == 0)
             {
                 for (int i = 0; i < 5; i++)
                 {
-                    obj_all[perentIndex][i].tagpoint -= new Vector3(0, perf_width, 0);
+                    obj_all[parentIndex][i].tagpoint -= new Vector3(0, perf_width, 0);
                 }
 
-                int xiyige = active_count[perentIndex];
-                if (active_count[perentIndex] == 4)
+                int xiyige = active_count[parentIndex];
+                if (active_count[parentIndex] == 4)
                 {
                     xiyige = 0;
                 }
                 else
                 {
-                    xiyige = active_count[perentIndex] + 1;
+                    xiyige = active_count[parentIndex] + 1;
                 }
                 
                 // Moving down wraps the bottom neighbour (active_count + 1) to sit above the
                 // animal at active_count.
-                obj_all[perentIndex][xiyige].t.position = obj_all[perentIndex][active_count[perentIndex]].tagpoint + new Vector3(0, perf_width, 0);
-                obj_all[perentIndex][xiyige].tagpoint = obj_all[perentIndex][active_count[perentIndex]].tagpoint + new Vector3(0, perf_width, 0);
+                obj_all[parentIndex][xiyige].t.position = obj_all[parentIndex][active_count[parentIndex]].tagpoint + new Vector3(0, perf_width, 0);
+                obj_all[parentIndex][xiyige].tagpoint = obj_all[parentIndex][active_count[parentIndex]].tagpoint + new Vector3(0, perf_width, 0);
 
-                if (active_count[perentIndex] == 4)
+                if (active_count[parentIndex] == 4)
                 {
-                    active_count[perentIndex] = 0;
+                    active_count[parentIndex] = 0;
                 }
                 else
                 {
-                    active_count[perentIndex]++;
+                    active_count[parentIndex]++;
                 }
             }
             CheckColor();

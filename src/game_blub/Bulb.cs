@@ -74,7 +74,7 @@ namespace game_blub
         public GameObject catear;
 
         //暂停前的界面点击状态
-        bool temp;
+        bool gameui_enabled;
 
         private void Awake()
         {
@@ -158,7 +158,7 @@ namespace game_blub
             base.Star();
             InitGame();
             StartCoroutine("ReadyGo");
-            StartCoroutine(MyMistake());
+            StartCoroutine(FirstFreshTag());
             StartCoroutine("BigAnimal");
         }
 
@@ -169,12 +169,12 @@ namespace game_blub
             {
                 // Remembers whether taps were allowed so resuming during the row reveal does not
                 // unlock input early.
-                temp = gameUI.enabled;
+                gameui_enabled = gameUI.enabled;
                 gameUI.enabled = false;
             }
             else
             {
-                gameUI.enabled = temp;
+                gameUI.enabled = gameui_enabled;
             }
         }
 
@@ -201,7 +201,7 @@ namespace game_blub
         {
             InitGame();
             FreshTag();
-            temp = false;
+            gameui_enabled = false;
         }
 
         public override void InitData()
@@ -383,7 +383,7 @@ namespace game_blub
         }
 
         //指引玩家点击
-        private IEnumerator MyMistake()
+        private IEnumerator FirstFreshTag()
         {
             yield return new WaitForSeconds(2.3f);
             FreshTag();

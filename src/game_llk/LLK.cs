@@ -111,7 +111,7 @@ namespace game_llk
         /// <summary>
         /// 是否开始记录鼠标输入坐标
         /// </summary>
-        private bool drapping;
+        private bool dragging;
         /// <summary>
         /// 是否正在执行消去物体动画
         /// </summary>
@@ -157,7 +157,7 @@ namespace game_llk
             }
             choose = new Vector2[] { new Vector2(-1, -1), new Vector2(-1, -1) };
             ProperScreen();
-            drapping = false;
+            dragging = false;
             linepos = new List<Vector2>();
             animaling = false;
             m_audio.Play();
@@ -271,7 +271,7 @@ namespace game_llk
         public override void InitData()
         {
             base.InitData();
-            drapping = false;
+            dragging = false;
             touchdown = Vector3.zero;
             cur_typecount = starttypecount;
             freshtime = 0;
@@ -371,10 +371,10 @@ namespace game_llk
             if (Input.GetMouseButtonDown(0))
             {
                 touchdown = Input.mousePosition;
-                drapping = true;
+                dragging = true;
             }
 
-            if (Input.GetMouseButtonUp(0) && drapping)
+            if (Input.GetMouseButtonUp(0) && dragging)
             {
                 Vector3 touchup = Input.mousePosition;
                 Vector3 up = Camera.main.ScreenToWorldPoint(touchdown);
@@ -451,7 +451,7 @@ namespace game_llk
 
                 }
                 touchdown = Vector3.zero;
-                drapping = false;
+                dragging = false;
             }
         }
 

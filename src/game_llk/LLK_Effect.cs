@@ -52,13 +52,13 @@ namespace game_llk
             t.gameObject.SetActive(true);
             // If called while already running, a second coroutine shares index, so frames advance
             // twice as fast.
-            StartCoroutine("EffectAnimial");
+            StartCoroutine("EffectAnimal");
         }
 
         /// <summary>
         /// 尘土飞扬动画
         /// </summary>
-        private IEnumerator EffectAnimial()
+        private IEnumerator EffectAnimal()
         {
             while (index > 0)
             {

@@ -30,13 +30,13 @@ namespace game_ppl
             // Starts from the last frame; the loop counts down and never shows frame 0.
             index = s.Length - 1;
             sr.sprite = s[index];
-            StartCoroutine(EffectAnimial(s));
+            StartCoroutine(EffectAnimal(s));
         }
 
         /// <summary>
         /// 尘土飞扬动画
         /// </summary>
-        private IEnumerator EffectAnimial(Sprite[] s)
+        private IEnumerator EffectAnimal(Sprite[] s)
         {
             // With n sprites this runs n-1 steps of 0.02 s, so 8 sprites take about 0.14 s.
             while (index > 0)

@@ -35,7 +35,7 @@ namespace game_ppl
         //操作部分
         private Vector3 touchdown;
         private int choosex;
-        private bool drapping;
+        private bool dragging;
         private int combecount;
         private List<int> des_x_p;
    
@@ -189,8 +189,8 @@ namespace game_ppl
             
             for (int i = 0; i < 4; i++)
             {
-                int a = Random.Range(0,cur_typecount);
-                owncube[i].Fresh((CubeType)a, res_sprite[a]);
+                int type = Random.Range(0,cur_typecount);
+                owncube[i].Fresh((CubeType)type, res_sprite[type]);
             }
             test.SetActive(true);
         }
@@ -264,8 +264,8 @@ namespace game_ppl
             }
             for (int i = 0; i < col; i++)
             {
-                int a = Random.Range(0, cur_typecount);
-                cube[i, 0].Fresh((CubeType)a, res_sprite[a]);
+                int type = Random.Range(0, cur_typecount);
+                cube[i, 0].Fresh((CubeType)type, res_sprite[type]);
             }
 
             if (CheckGameOver())
@@ -281,9 +281,9 @@ namespace game_ppl
             if (Input.GetMouseButtonDown(0))
             {
                 touchdown = Input.mousePosition;
-                drapping = true;
+                dragging = true;
             }
-            if (Input.GetMouseButton(0) && drapping)
+            if (Input.GetMouseButton(0) && dragging)
             {
                 Vector2 mousepos = ChooseIndex(Camera.main.ScreenToWorldPoint(Input.mousePosition));
                 // Only reacts when the column actually changes, so the shooter and marker move
@@ -298,7 +298,7 @@ namespace game_ppl
                 }
 
             }
-            if (Input.GetMouseButtonUp(0) && drapping)
+            if (Input.GetMouseButtonUp(0) && dragging)
             {
                 Vector3 begin = ChooseIndex(Camera.main.ScreenToWorldPoint(touchdown));
                 Vector3 end = ChooseIndex(Camera.main.ScreenToWorldPoint(Input.mousePosition));
@@ -313,7 +313,7 @@ namespace game_ppl
                     Shot();
                 }
                 touchdown = Vector3.zero;
-                drapping = false;
+                dragging = false;
             }
         }
 
@@ -374,39 +374,39 @@ namespace game_ppl
             {
                 owncube[i].Fresh(owncube[i + 1].type,res_sprite[(int)owncube[i+1].type]);
             }
-            int a=Random.Range(0, cur_typecount);
-            owncube[3].Fresh((CubeType)a,res_sprite[a]);
+            int type=Random.Range(0, cur_typecount);
+            owncube[3].Fresh((CubeType)type,res_sprite[type]);
         }
 
         //检测消除
         private bool CheckDestory(int x, int y,bool beDestort)
         {
-            bool flag = beDestort;
+            bool destroyed = beDestort;
             if (GetCube(x, y).type != CubeType.Null)
             {
                 List<Vector2> list = new List<Vector2>();
                 if (CheckSameType(x, y, x - 1, y))//left
                 {
                     list.Add(new Vector2(x - 1, y));
-                    flag = true;
+                    destroyed = true;
                 }
                 if(CheckSameType(x, y, x+1, y))//right
                 {
                     list.Add(new Vector2(x + 1, y));
-                    flag = true;
+                    destroyed = true;
                 }
                 if(CheckSameType(x, y, x, y - 1))//bottom
                 {
                     list.Add(new Vector2(x, y - 1));
-                    flag = true;
+                    destroyed = true;
                 }
                 
                 if(CheckSameType(x,y,x,y+1))//top
                 {
                     list.Add(new Vector2(x, y + 1));
-                    flag = true;
+                    destroyed = true;
                 }
-                if (flag)
+                if (destroyed)
                 {
                     GameObject e = Instantiate(effect_prefab, GetCube(x, y).t.position, Quaternion.identity) as GameObject;
                     e.GetComponent<PPL_Effect>().SetEffect(Resources.LoadAll<Sprite>("PYE/Effect/" + (int)GetCube(x, y).type));
@@ -431,7 +431,7 @@ namespace game_ppl
                 
             }
 
-            return flag;
+            return destroyed;
         }
 
         //检测是否同类型

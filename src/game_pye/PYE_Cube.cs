@@ -98,7 +98,7 @@ namespace game_pye
         }
 
         //取消设置
-        public void CanelChoose()
+        public void CancelChoose()
         {
             beanimal = true;
             sr.sprite = sprite[1];

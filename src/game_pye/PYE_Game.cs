@@ -47,7 +47,7 @@ namespace game_pye {
 		private PYE_Cube[] target_type;//目标种类
 
 
-		private bool drapping;//正在拖动标记
+		private bool dragging;//正在拖动标记
 		private float combetime;//连击时间
 		public int combecount;//连击计数
 		public CombeUI combeUI;//连击显示
@@ -93,7 +93,7 @@ namespace game_pye {
 
 			ProperScreen ();
 
-			drapping = false;
+			dragging = false;
 
 			m_audio.Play ();
 
@@ -185,7 +185,7 @@ namespace game_pye {
 			base.InitData ();
 
 			cur_typecount = starttypecount;
-			drapping = false;
+			dragging = false;
 			choose[0] = new Vector2(-1,-1);
 			choose[1] = new Vector2(-1,-1);
 			choose[2] = new Vector2(-1,-1);
@@ -290,12 +290,12 @@ namespace game_pye {
 					choose[0] = index;
 					GetCube(choose[0]).SetChoose();
 					chooseobj.SetChoose (GetCube(choose[0]).t.position,0,Vector3.zero);
-					drapping = true;
+					dragging = true;
 				}
 			}
 
 			//拖动
-			if (Input.GetMouseButton (0) && drapping) {
+			if (Input.GetMouseButton (0) && dragging) {
 				Vector2 index = ChooseIndex(Camera.main.ScreenToWorldPoint (Input.mousePosition));
 				if(index.x >=0 && index.x < row && index.y >=0 && index.y < col){
 					// With no second tile yet, a drag one step away adds it; two steps away also
@@ -364,10 +364,10 @@ namespace game_pye {
 						}		
 					}else if(choose[0] == index){
 						if(choose[1] != new Vector2(-1,-1)){
-							GetCube(choose[1]).CanelChoose();
+							GetCube(choose[1]).CancelChoose();
 						}
 						if(choose[2] != new Vector2(-1,-1)){
-							GetCube(choose[2]).CanelChoose();
+							GetCube(choose[2]).CancelChoose();
 						}
 						choose[1] = new Vector2(-1,-1);
 						choose[2] = new Vector2(-1,-1);
@@ -375,7 +375,7 @@ namespace game_pye {
 						chooseobj.SetChoose (GetCube(choose[0]).t.position,0,Vector3.zero);
 					}else if(choose[1] == index){
 						if(choose[2] != new Vector2(-1,-1)){
-							GetCube(choose[2]).CanelChoose();
+							GetCube(choose[2]).CancelChoose();
 						}
 						choose[2] = new Vector2(-1,-1);
 						if(choose[0].x - index.x == -1){
@@ -394,7 +394,7 @@ namespace game_pye {
 						if(range2 == 1){
 							
 							if(choose[2] != index && choose[2] != new Vector2(-1,-1)){
-								GetCube(choose[2]).CanelChoose();
+								GetCube(choose[2]).CancelChoose();
 								choose[2] = new Vector2(-1,-1);
 							}
 							if(choose[2] == new Vector2(-1,-1)){
@@ -481,20 +481,20 @@ namespace game_pye {
 				
 				// (-1,-1) marks an empty slot; every used slot is cleared before reset.
 				if(choose[0] != new Vector2(-1,-1)){
-					GetCube(choose[0]).CanelChoose();
+					GetCube(choose[0]).CancelChoose();
 				}
 				if(choose[1] != new Vector2(-1,-1)){
-					GetCube(choose[1]).CanelChoose();
+					GetCube(choose[1]).CancelChoose();
 				}
 				if(choose[2] != new Vector2(-1,-1)){
-					GetCube(choose[2]).CanelChoose();
+					GetCube(choose[2]).CancelChoose();
 				}
 				choose[0] = new Vector2(-1,-1);
 				choose[1] = new Vector2(-1,-1);
 				choose[2] = new Vector2(-1,-1);
 				
 				chooseobj.SetChoose (playarea.transform.position,5,Vector3.zero);
-				drapping = false;
+				dragging = false;
 			}
 		}
 		
