@@ -81,8 +81,7 @@ namespace cu_game04
         
         void InitPicture()
         {
-            GameObject bamboo = Instantiate(perf_Bamboo) as GameObject;
-            obj_bamboo = bamboo.AddComponent<MyObj4>();
+            obj_bamboo = (Instantiate(perf_Bamboo) as GameObject).AddComponent<MyObj4>();
             obj_bamboo.transform.localScale = new Vector3(scaleX, scaleX, 0);
              obj_bamboo.Init(new Vector3(vec_screen_to_world.x, sprite_y[0], 6), -1, -1, 0, false);
 
@@ -163,8 +162,7 @@ namespace cu_game04
             switch (current_count)
             {
                 case 1:
-                    GameObject go1 = Instantiate(perf_animal) as GameObject;
-                    obj_model.Add(go1.AddComponent<MyObj4>());
+                    obj_model.Add((Instantiate(perf_animal) as GameObject).AddComponent<MyObj4>());
                     obj_model[0].Init(new Vector3(screen_middle_x, sprite_y[0], 7), 0, UnityEngine.Random.Range(1, 6), 0, true);
                     obj_model[0].GetComponent<SpriteRenderer>().sprite = normal[obj_model[0].color - 1];
                     obj_model[0].GetComponent<SpriteRenderer>().sortingOrder = 5;
@@ -172,8 +170,7 @@ namespace cu_game04
                     List<MyObj4> temp4_1 = new List<MyObj4>();
                     for (int k = 0; k < 5; k++)
                     {
-                        GameObject go2 = Instantiate(perf_animal) as GameObject;
-                        temp4_1.Add(go2.AddComponent<MyObj4>());
+                        temp4_1.Add((Instantiate(perf_animal) as GameObject).AddComponent<MyObj4>());
                         // Animals are stacked one width apart, with k = 2 on sprite_y[1], so index
                         // 2 starts as the middle animal.
                         temp4_1[k].Init(new Vector3(screen_middle_x, sprite_y[1] - perf_width * 2 + k * perf_width, 9), k, imageLogo[k], 0, false);
@@ -186,8 +183,7 @@ namespace cu_game04
                     // l / 2 keeps the parent indexes at 0 and 1 to match obj_all.
                     for (int l = 0; l < 3; l += 2)
                     {
-                        GameObject go1_ = Instantiate(perf_animal) as GameObject;
-                        MyObj4 one = go1_.AddComponent<MyObj4>();
+                        MyObj4 one = (Instantiate(perf_animal) as GameObject).AddComponent<MyObj4>();
                         obj_model.Add(one);
                         one.Init(new Vector3(screen_middle_x -perf_width+ l * perf_width, sprite_y[0], 7), l, UnityEngine.Random.Range(1, 6), 0, true);
                         one.GetComponent<SpriteRenderer>().sprite = normal[one.color - 1];
@@ -195,8 +191,7 @@ namespace cu_game04
                         List<MyObj4> temp = new List<MyObj4>();
                         for (int k = 0; k < 5; k++)
                         {
-                            GameObject go2_ = Instantiate(perf_animal) as GameObject;
-                            temp.Add(go2_.AddComponent<MyObj4>());
+                            temp.Add((Instantiate(perf_animal) as GameObject).AddComponent<MyObj4>());
                             // parentIndex must equal this column's position in obj_all and
                             // active_count, or a swipe moves the wrong column.
                             temp[k].Init(new Vector3(screen_middle_x - perf_width + l * perf_width, sprite_y[1] - perf_width * 2 + k * perf_width, 9), k, imageLogo[k], l / 2, false);
@@ -208,8 +203,7 @@ namespace cu_game04
                 case 3:
                     for (int l = 0; l < 3; l++)
                     {
-                        GameObject go1_ = Instantiate(perf_animal) as GameObject;
-                        MyObj4 one = go1_.AddComponent<MyObj4>();
+                        MyObj4 one = (Instantiate(perf_animal) as GameObject).AddComponent<MyObj4>();
                         obj_model.Add(one);
                         one.Init(new Vector3(screen_middle_x - perf_width + l * perf_width, sprite_y[0], 7), l, UnityEngine.Random.Range(1, 6), 0, true);
                         one.GetComponent<SpriteRenderer>().sprite = normal[one.color - 1];
@@ -217,8 +211,7 @@ namespace cu_game04
                         List<MyObj4> temp = new List<MyObj4>();
                         for (int k = 0; k < 5; k++)
                         {
-                            GameObject go2_ = Instantiate(perf_animal) as GameObject;
-                            temp.Add(go2_.AddComponent<MyObj4>());
+                            temp.Add((Instantiate(perf_animal) as GameObject).AddComponent<MyObj4>());
                             temp[k].Init(new Vector3(screen_middle_x - perf_width + l * perf_width, sprite_y[1] - perf_width * 2 + k * perf_width, 9), k, imageLogo[k], l, false);
                             temp[k].GetComponent<SpriteRenderer>().sprite = normal[imageLogo[k] - 1];
                         }
@@ -230,8 +223,7 @@ namespace cu_game04
                     // around the centre, -1.5..+1.5.
                     for (int l = 0; l < 8; l += 2)
                     {
-                        GameObject go1_ = Instantiate(perf_animal) as GameObject;
-                        MyObj4 one = go1_.AddComponent<MyObj4>();
+                        MyObj4 one = (Instantiate(perf_animal) as GameObject).AddComponent<MyObj4>();
                         obj_model.Add(one);
                         one.Init(new Vector3(screen_middle_x - perf_width * 1.5f + l / 2f * perf_width, sprite_y[0], 7), l, UnityEngine.Random.Range(1, 6), 0, true);
                         one.GetComponent<SpriteRenderer>().sprite = normal[one.color - 1];
@@ -239,8 +231,7 @@ namespace cu_game04
                         List<MyObj4> temp = new List<MyObj4>();
                         for (int k = 0; k < 5; k++)
                         {
-                            GameObject go2_ = Instantiate(perf_animal) as GameObject;
-                            temp.Add(go2_.AddComponent<MyObj4>());
+                            temp.Add((Instantiate(perf_animal) as GameObject).AddComponent<MyObj4>());
                             temp[k].Init(new Vector3(screen_middle_x - perf_width * 1.5f + l / 2f * perf_width, sprite_y[1] - perf_width * 2 + k * perf_width, 9), k, imageLogo[k], l / 2, false);
                             temp[k].GetComponent<SpriteRenderer>().sprite = normal[imageLogo[k] - 1];
                         }
@@ -250,8 +241,7 @@ namespace cu_game04
                 case 5:
                     for (int l = 0; l < 5; l++)
                     {
-                        GameObject go1_ = Instantiate(perf_animal) as GameObject;
-                        MyObj4 one = go1_.AddComponent<MyObj4>();
+                        MyObj4 one = (Instantiate(perf_animal) as GameObject).AddComponent<MyObj4>();
                         obj_model.Add(one);
                         one.Init(new Vector3(screen_middle_x - perf_width * 2 + l * perf_width, sprite_y[0], 7), l, UnityEngine.Random.Range(1, 6), 0, true);
                         one.GetComponent<SpriteRenderer>().sprite = normal[one.color - 1];
@@ -260,8 +250,7 @@ namespace cu_game04
                         for (int k = 0; k < 5; k++)
                         {
                             
-                            GameObject go2_ = Instantiate(perf_animal) as GameObject;
-                            temp.Add(go2_.AddComponent<MyObj4>());
+                            temp.Add((Instantiate(perf_animal) as GameObject).AddComponent<MyObj4>());
                             temp[k].Init(new Vector3(screen_middle_x - perf_width * 2 + l * perf_width, sprite_y[1] - perf_width * 2 + k * perf_width, 9), k, imageLogo[k], l, false);
                             temp[k].GetComponent<SpriteRenderer>().sprite = normal[imageLogo[k] - 1];
                         }
